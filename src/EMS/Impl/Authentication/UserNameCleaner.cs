@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+
+namespace EMS.Impl.Authentication
+{
+    public class UserNameCleaner
+    {
+        public string CleanUserName(string originalUserName)
+        {
+            //For removing domain name if any
+            string orginalUserName = originalUserName.Trim();
+            // Plus one moves past the backslash; with no backslash IndexOf gives -1, so the start
+            // becomes 0.
+            int iSlash = orginalUserName.IndexOf('\\') + 1;
+            int iAt = orginalUserName.IndexOf('@');
+
+            if (iAt < 0)
+            {
+                iAt = orginalUserName.Length;
+            }
+
+            // An '@' that comes before the backslash makes the length negative and Substring
+            // throws.
+            string username = new string(
+                                orginalUserName.Substring(iSlash, iAt - iSlash)
+                                .Trim()
+                                .Where(c => (c != '\\') && (c != '\t'))
+                                .ToArray());
+            return username.Trim();
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Zentevik.GALNENIA.SpeechExec;
+using Zentevik.GALNENIA.SpeechExec.Common.Configuration;
+using Zentevik.GALNENIA.SpeechExec.Common.Utility;
+using Zentevik.GALNENIA.SpeechExec.Common.GroupSettings;
+using Zentevik.GALNENIA.SpeechExec.Internal.Utility;
+using SpExec.Enterprise.ADSync.Common;
+
+
+namespace EMS.Impl.Helpers
+{
+  /// <summary>
+  /// Identifies which service interface a setting applies to.
+  /// </summary>
+  public enum ServiceType
+  {
+    MobileService,
+    EnterpriseAppInterface
+  }
+
+  /// <summary>
+  /// Where the temporary root folder is placed; Custom means a folder set in configuration.
+  /// </summary>
+  public enum TempRootFolderType
+  {
+    UserProfile,
+    ProgramData,
+    Custom
+  }
+}

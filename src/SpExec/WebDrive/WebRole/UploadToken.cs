@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace SpExec.WebDrive.WebRole
+{
+    [DataContract]
+    public class UploadToken : FileTransferTokenBase
+    {
+    }
+}
