@@ -6,6 +6,7 @@ namespace EMS.Impl
     public enum EMSUrlType
     {
         RegionalService,
-        StorageAccount
+        StorageAccount,
+        APIGateway
     };
 }

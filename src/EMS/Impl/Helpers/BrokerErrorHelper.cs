@@ -22,7 +22,7 @@ namespace EMS.Impl.Helpers
             if (ex is UserValidationException)
             {
                 return new FaultException<AuthenticationFault>(
-                        ((UserValidationException)ex).ValidationErrorReason == UserValidationErrorReason.EMSLicenseValidationFailed ?
+                        ((UserValidationException)ex).ValidationErrorReason == ValidationErrorReason.LicenseNotFound ?
                         new AuthenticationFault(AuthenticationErrors.EMSLicenseAuthenticationFailed) :
                         new AuthenticationFault());
             }

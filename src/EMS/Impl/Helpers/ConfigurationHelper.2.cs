@@ -1,8 +1,6 @@
 using Zentevik.GALNENIA.SpeechExec;
-using Zentevik.GALNENIA.SpeechExec.Common.Configuration;
 using Zentevik.GALNENIA.SpeechExec.Common.Utility;
 using Zentevik.GALNENIA.SpeechExec.Common.GroupSettings;
-using Zentevik.GALNENIA.SpeechExec.Internal.Utility;
 using SpExec.Enterprise.ADSync.Common;
 
 

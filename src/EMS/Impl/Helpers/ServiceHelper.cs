@@ -30,7 +30,7 @@ namespace EMS.Impl.Helpers
 
             Zentevik.GALNENIA.SpeechExec.Common.Utility.BackgroundPurgeHelper.Initialize();
             BackEndHelper.I.Initialize(configurationHelper.BackEndServerName, configurationHelper.BackEndServerPort, new EMS.Impl.Controllers.BackEnd.EMSTempRootHistoryPathStrategy());
-            CacheManagement.DictationCacheManager.I.StartAddDictationsToCache();
+            CacheManagement.DictationCacheManager.I.StartAddDictationsToCache(true);
 
             // This runs last, and failures inside it are only logged, so analytics can never stop
             // a service that has already started.

@@ -12,7 +12,7 @@ using System.Xml;
 using Zentevik.GALNENIA.SpeechExec.Common.GroupSettings;
 using Zentevik.GALNENIA.SpeechExec.Common.Utility;
 using Zentevik.GALNENIA.SpeechExec.Core;
-using Zentevik.GALNENIA.SpeechExec.Trace;
+using Trace = Zentevik.GALNENIA.SpeechExec.Trace;
 
 namespace EMS.Impl.RegionalService
 {

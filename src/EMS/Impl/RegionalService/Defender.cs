@@ -7,7 +7,7 @@ using EMS.Impl.Exceptions;
 using EMS.Impl.Helpers;
 using Zentevik.GALNENIA.SpeechExec.Common.GroupSettings;
 using Zentevik.GALNENIA.SpeechExec.Core;
-using Zentevik.GALNENIA.SpeechExec.Trace;
+using Trace = Zentevik.GALNENIA.SpeechExec.Trace;
 
 namespace EMS.Impl.RegionalService
 {

@@ -8,8 +8,7 @@ namespace EMS.Impl.RegionalService
     using Zentevik.GALNENIA.SpeechExec.Common.IDs;
     using Zentevik.GALNENIA.SpeechExec.Common.Utility;
     using Zentevik.GALNENIA.SpeechExec.Core;
-    using Zentevik.GALNENIA.SpeechExec.Shared;
-    using Zentevik.GALNENIA.SpeechExec.Trace;
+    using Trace = Zentevik.GALNENIA.SpeechExec.Trace;
 
     /// <summary>
     /// Reads path of finished folder. Returns it on request. Caches the path. Reads the path again at next request if the user logged in again.
