@@ -21,6 +21,7 @@ namespace SELive.SELiveBroker.Service.Faults
             }
         }
 
+        [DataMember]
         public string AuthenticationFaultCode { get; set; }
     }
 }
