@@ -542,7 +542,7 @@ namespace EMS.Impl.CacheManagement
                 // folderPath.
                 if (xmldirPath.Length > folderPath.Length)
                 {
-                    hierarchyFolderPath = xmldirPath.Remove(0, folderPath.Length).Trim('\\');
+                    hierarchyFolderPath = xmldirPath.Remove(0, folderPath.Length).Trim('\\', Path.DirectorySeparatorChar);
                 }
             }
             catch { }
