@@ -18,23 +18,10 @@ namespace EMS.Impl.Tests
     /// <summary>
     /// The broker and the blob storage API as the host program sets them up.
     /// </summary>
-    public sealed class HostTests : IDisposable
+    public sealed class HostTests : StartedServiceTests
     {
         private const string Password = "0123456789abcdef0123456789abcdef";
-        private readonly TestSEERoot _SEERoot = new TestSEERoot();
         private readonly HttpClient _BlobApi = new HttpClient(new System.Web.Http.HttpServer(BackEndHost.CreateWebApiConfiguration()));
-
-        public HostTests()
-        {
-            _SEERoot.AddUser("alice");
-            ServiceHelper.Start(ServiceType.MobileService);
-        }
-
-        public void Dispose()
-        {
-            ServiceHelper.Stop();
-            _SEERoot.Dispose();
-        }
 
         private static TFault CallBroker<TFault>(string email, string password)
         {
@@ -72,14 +59,14 @@ namespace EMS.Impl.Tests
         public void Broker_UnusableSEERoot_GivesNoSuitableServiceFoundFault()
         {
             ObjectFactory.RegisterInstance(new ConfigurationHelper(ServiceType.MobileService, TimeSpan.FromMilliseconds(50), TimeSpan.FromMilliseconds(100)));
-            Directory.Move(_SEERoot.Root, _SEERoot.Root + ".gone");
+            Directory.Move(SEERoot.Root, SEERoot.Root + ".gone");
             try
             {
                 CallBroker<NoSuitableServiceFoundFault>("alice", "secret");
             }
             finally
             {
-                Directory.Move(_SEERoot.Root + ".gone", _SEERoot.Root);
+                Directory.Move(SEERoot.Root + ".gone", SEERoot.Root);
             }
         }
 
@@ -121,7 +108,7 @@ namespace EMS.Impl.Tests
         public void BlobApi_Download_HeadGivesEncryptedLengthAndRangesDecryptToTheFile()
         {
             var original = Enumerable.Range(0, 1000000).Select(i => (byte)(i * 7)).ToArray();
-            string sourcePath = Path.Combine(_SEERoot.Root, "source.dss");
+            string sourcePath = Path.Combine(SEERoot.Root, "source.dss");
             File.WriteAllBytes(sourcePath, original);
             var helper = new DictationFileNameHelper();
             Directory.CreateDirectory(helper.GetDictationChunkFileDir("blob1"));
