@@ -49,9 +49,9 @@ namespace EMS.Impl.Tests
         }
 
         [Fact]
-        public void FolderDictations_AreLoadedFromTheDictationFiles()
+        public void FolderDictations_AreLoadedFromTheDictationFiles_UnderAMixedCasePath()
         {
-            string finished = Folder("finished");
+            string finished = Folder("Finished");
             var first = WriteDictation(Path.Combine(finished, "rec1.dss"), Guid.NewGuid(), state: 3);
             var second = WriteDictation(Path.Combine(finished, "2024", "rec2.wav"), Guid.NewGuid());
             Load(finished);

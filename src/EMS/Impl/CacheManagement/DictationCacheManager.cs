@@ -413,10 +413,7 @@ namespace EMS.Impl.CacheManagement
                     // Entries whose DictationId is not a GUID are silently skipped.
                     if (Guid.TryParse(dictProp.DictationId, out dictationID))
                     {
-                        // Items are stored under the lower-cased path, while lookups and state
-                        // updates use folderPath as given. A mixed-case path ends up under two
-                        // different keys.
-                        AddOrUpdateDictationCacheItem(dictationID, folderPath.ToLower(), dictProp);
+                        AddOrUpdateDictationCacheItem(dictationID, folderPath, dictProp);
                         cacheHitCounter++;
                     }
                 }
