@@ -57,10 +57,10 @@ namespace EMS.Impl.Tests
         [Fact]
         public void SortEndUploadFiles_PutsXmlFilesFirst()
         {
-            var files = new[] { "rec1.dss", "rec1.dss.xml" }
+            var files = Enumerable.Range(1, 20).Select(i => i % 2 == 0 ? "rec" + i + ".dss.xml" : "rec" + i + ".dss")
                 .Select(name => new WebDriveFileClientStatusForUploadWithToken { CurrentFile = new WebDriveFileInfoWithHash { Name = name } }).ToList();
             var sorted = new DictationFileNameHelper().SortEndUploadFiles(files);
-            Assert.Equal("rec1.dss.xml", sorted[0].CurrentFile.Name);
+            Assert.All(sorted.Take(10), file => Assert.EndsWith(".xml", file.CurrentFile.Name));
         }
 
         [Fact]

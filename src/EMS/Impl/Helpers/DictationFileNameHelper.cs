@@ -184,7 +184,7 @@ namespace EMS.Impl.Helpers
                 {
                     if (fileInfo1.CurrentFile.Name.EndsWith(".xml", true, null))
                     {
-                        return -1;
+                        return fileInfo2.CurrentFile.Name.EndsWith(".xml", true, null) ? 0 : -1;
                     }
                     else if (fileInfo2.CurrentFile.Name.EndsWith(".xml", true, null))
                     {
