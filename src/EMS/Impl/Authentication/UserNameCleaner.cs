@@ -12,15 +12,14 @@ namespace EMS.Impl.Authentication
             // Plus one moves past the backslash; with no backslash IndexOf gives -1, so the start
             // becomes 0.
             int iSlash = orginalUserName.IndexOf('\\') + 1;
-            int iAt = orginalUserName.IndexOf('@');
+            int iAt = orginalUserName.IndexOf('@', iSlash);
 
             if (iAt < 0)
             {
                 iAt = orginalUserName.Length;
             }
 
-            // An '@' that comes before the backslash makes the length negative and Substring
-            // throws.
+            // The '@' is looked for after the backslash only, so the length is never negative.
             string username = new string(
                                 orginalUserName.Substring(iSlash, iAt - iSlash)
                                 .Trim()

@@ -155,7 +155,7 @@ namespace EMS.Impl.Helpers
             Trace.LogEnter(
                 "ConfigurationHelper",
                 "ConfigurationHelper",
-                string.Format("{0}:{1} {2}:{3}", "folderExistsCallTimeOut", 0, "folderExistsRetryDuration", 1),
+                string.Format("{0}:{1} {2}:{3}", "folderExistsCallTimeOut", "{0}", "folderExistsRetryDuration", "{1}"),
                 new object[] { folderExistsCallTimeOut, folderExistsRetryDuration });
 
             _ServiceType = serviceType;

@@ -145,8 +145,8 @@ namespace EMS.Impl.RegionalService
             Trace.LogEnter("AzureBlobStorageControllerImpl", "GetRequestHeaderRange");
             string rangeValue = Request.Headers.GetValues("x-ms-range").ToArray()[0];
             var results = rangeValue.Substring(rangeValue.IndexOf('=') + 1).Split(new char[] { '-' });
-            long start = int.Parse(results[0]);
-            long end = int.Parse(results[1]);
+            long start = long.Parse(results[0]);
+            long end = long.Parse(results[1]);
             return new RangeItemHeaderValue(start, end);
         }
 
