@@ -1,9 +1,3 @@
-using Zentevik.GALNENIA.SpeechExec;
-using Zentevik.GALNENIA.SpeechExec.Common.Utility;
-using Zentevik.GALNENIA.SpeechExec.Common.GroupSettings;
-using SpExec.Enterprise.ADSync.Common;
-
-
 namespace EMS.Impl.Helpers
 {
   /// <summary>
