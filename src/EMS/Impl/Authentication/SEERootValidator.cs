@@ -47,9 +47,9 @@ namespace EMS.Impl.Authentication
 
         var additionalValidationResult = new AdditionalValidationResult { Validated = false };
         var seeRootSettingsGetter = new EMSSEERootSettingsRetriever(seeRoot, userName);
-        var enABadSynchronization = seeRootSettingsGetter.GetIsADSynchronizationEnabled();
+        var isADSynchronizationEnabled = seeRootSettingsGetter.GetIsADSynchronizationEnabled();
 
-        if ( enABadSynchronization )
+        if ( isADSynchronizationEnabled )
         {
           additionalValidationResult.Validated = true;
 

@@ -8,20 +8,20 @@ namespace EMS.Impl.Authentication
         public string CleanUserName(string originalUserName)
         {
             //For removing domain name if any
-            string orginalUserName = originalUserName.Trim();
+            string trimmedUserName = originalUserName.Trim();
             // Plus one moves past the backslash; with no backslash IndexOf gives -1, so the start
             // becomes 0.
-            int iSlash = orginalUserName.IndexOf('\\') + 1;
-            int iAt = orginalUserName.IndexOf('@', iSlash);
+            int iSlash = trimmedUserName.IndexOf('\\') + 1;
+            int iAt = trimmedUserName.IndexOf('@', iSlash);
 
             if (iAt < 0)
             {
-                iAt = orginalUserName.Length;
+                iAt = trimmedUserName.Length;
             }
 
             // The '@' is looked for after the backslash only, so the length is never negative.
             string username = new string(
-                                orginalUserName.Substring(iSlash, iAt - iSlash)
+                                trimmedUserName.Substring(iSlash, iAt - iSlash)
                                 .Trim()
                                 .Where(c => (c != '\\') && (c != '\t'))
                                 .ToArray());

@@ -264,7 +264,7 @@ namespace EMS.Impl.Helpers
         }
 
         /// <summary>
-        /// The validate sOE root.
+        /// The validate SEE root.
         /// </summary>
         /// <param name="seeRoot">
         /// The see Root.
@@ -278,7 +278,7 @@ namespace EMS.Impl.Helpers
         }
 
         /// <summary>
-        /// The validate sOE root.
+        /// The validate SEE root.
         /// </summary>
         /// <param name="seeRoot">
         /// The see Root.
@@ -383,7 +383,7 @@ namespace EMS.Impl.Helpers
         /// <summary>
         /// The GetTemp root folder path.
         /// </summary>
-        /// <param name="TempRootFolderType">
+        /// <param name="tempRootFolderType">
         /// The temp root folder type.
         /// </param>
         /// <returns>
@@ -393,30 +393,30 @@ namespace EMS.Impl.Helpers
         {
             Trace.LogEnter("ConfigurationHelper", "GetTempRootFolderPath", "tempRootFolderType: {0}", new object[] { tempRootFolderType});
 
-            string subgolder;
+            string subfolder;
             var serviceType = _ServiceType;
             switch (serviceType)
             {
                 case ServiceType.MobileService:
-                    subgolder = "SEE_EMS";
+                    subfolder = "SEE_EMS";
                     break;
                 case ServiceType.EnterpriseAppInterface:
-                    subgolder = "SEE_INTAPI";
+                    subfolder = "SEE_INTAPI";
                     break;
                 default:
-                    subgolder = "SEE_EMS";
+                    subfolder = "SEE_EMS";
                     break;
             }
 
             switch (tempRootFolderType)
             {
                 case TempRootFolderType.ProgramData:
-                    return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), subgolder);
+                    return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), subfolder);
                 case TempRootFolderType.Custom:
                     return _CustomTempRootFolderPath;
                 case TempRootFolderType.UserProfile:
                 default:
-                    return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), subgolder);
+                    return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), subfolder);
             }
         }
 
@@ -455,8 +455,8 @@ namespace EMS.Impl.Helpers
             var coreIO = ObjectFactory.GetInstance<CoreIOOperation>();
 
             //check if rootfolder can be created
-            int exitsCallTimeOut = 1000;
-            if (!coreIO.DirectoryExists(tempFolderPath, exitsCallTimeOut) && !coreIO.DirectoryCreateWithTimeOut(tempFolderPath, exitsCallTimeOut))
+            int existsCallTimeOut = 1000;
+            if (!coreIO.DirectoryExists(tempFolderPath, existsCallTimeOut) && !coreIO.DirectoryCreateWithTimeOut(tempFolderPath, existsCallTimeOut))
             {
                 Trace.LogError("Unable to create TempRootFolderPath: " + tempFolderPath + "!");
                 return new TempRootFolderValidationResult(false, tempFolderPath);
@@ -464,7 +464,7 @@ namespace EMS.Impl.Helpers
 
             //check if a subfolder can be created
             var tempSubFolderPath = System.IO.Path.Combine(tempFolderPath, IncidentHelper.GenerateRandom8CharString());
-            if (!coreIO.DirectoryCreateWithTimeOut(tempSubFolderPath, exitsCallTimeOut))
+            if (!coreIO.DirectoryCreateWithTimeOut(tempSubFolderPath, existsCallTimeOut))
             {
                 Trace.LogError("Unable to create subfolder in TempRootFolderPath: " + tempFolderPath + "!");
                 return new TempRootFolderValidationResult(false, tempFolderPath);

@@ -93,8 +93,8 @@ namespace EMS.Impl.RegionalService
             {
                 DictationFileNameHelper helper = new DictationFileNameHelper();
                 string fileContentJson = FileHelper.ReadAllTextWithRetry(helper.GetDictationInfoFilePath(fileBlobRef));
-                string encrptedFilePath = helper.GetDictationEncryptedFilePath(fileBlobRef);
-                length = FileChunkHelper.EncryptFileAndGetLength(fileContentJson, encrptedFilePath);
+                string encryptedFilePath = helper.GetDictationEncryptedFilePath(fileBlobRef);
+                length = FileChunkHelper.EncryptFileAndGetLength(fileContentJson, encryptedFilePath);
             }
             catch (Exception exc)
             {

@@ -73,12 +73,12 @@ namespace EMS.Impl.RegionalService
                     throw new AccountSuspendedTooManyDevicesException(notUsedIntervalTime);
                 }
 
-                var clentSession = clientSessions.SingleOrDefault(x => x.UserName == _UserName && x.DeviceIdentifier == _DeviceId);
+                var clientSession = clientSessions.SingleOrDefault(x => x.UserName == _UserName && x.DeviceIdentifier == _DeviceId);
 
-                if(clentSession == null)
+                if(clientSession == null)
                     clientSessions.Add(new ClientSession { UserName = _UserName, DeviceIdentifier = _DeviceId, LastWriteTime = currentTime });
                 else
-                    clentSession.LastWriteTime = currentTime;
+                    clientSession.LastWriteTime = currentTime;
             }                                                                 
             else
                 usedClientSessionsFromCurrentUser.Single(x=>x.DeviceIdentifier == _DeviceId).LastWriteTime = currentTime;
