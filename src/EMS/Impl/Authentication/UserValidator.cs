@@ -66,7 +66,7 @@ namespace EMS.Impl.Authentication
         /// </summary>
         public void AuthenticateUser(LoginSettings loginSettings)
         {
-            Trace.LogEnter("UserValidator", "ValidateUser");
+            Trace.LogEnter("UserValidator", "AuthenticateUser");
             ValidateUser(new UserValidatorListFactory().CreateValidators(loginSettings, UserValidatorType.EMSLicense | UserValidatorType.SEERoot | UserValidatorType.Authenticate));
         }
 

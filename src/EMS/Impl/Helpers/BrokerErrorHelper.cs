@@ -36,7 +36,7 @@ namespace EMS.Impl.Helpers
 
         private static FaultException CreateFaultForUnexpectedException(Exception ex)
         {
-            Trace.LogEnter("RegionalErrorHelper", "CreateFaultForUnexpectedException");
+            Trace.LogEnter("BrokerErrorHelper", "CreateFaultForUnexpectedException");
             // ex.Message goes to the client as the fault reason.
             return new FaultException<UnexpectedFault>(
                 new UnexpectedFault(),

@@ -107,7 +107,7 @@ namespace EMS.Impl.Helpers
         /// GUID of the dictation.
         /// </param>
         /// <param name="blockID">
-        /// zero based innded of chunk in SEInt format
+        /// zero based index of chunk in SEInt format
         /// (for example 0000000000001).
         /// </param>
         /// <returns>
@@ -138,7 +138,7 @@ namespace EMS.Impl.Helpers
         }
 
         /// <summary>
-        /// The xetDictationInfoFilePath.
+        /// The GetDictationInfoFilePath.
         /// </summary>
         /// <param name="fileBlobRef">
         /// The file blob reference.
@@ -148,7 +148,7 @@ namespace EMS.Impl.Helpers
         /// </returns>
         public string GetDictationInfoFilePath(string fileBlobRef)
         {
-            Trace.LogEnter("DictationFileNameHelper", "GetDictationBlockListFilePath", "fileBlobRef: {0}", new object[] { fileBlobRef });
+            Trace.LogEnter("DictationFileNameHelper", "GetDictationInfoFilePath", "fileBlobRef: {0}", new object[] { fileBlobRef });
 
             return CombineWithinFolder(this.GetDictationChunkFileDir(fileBlobRef), fileBlobRef + ".info");
         }
@@ -162,7 +162,7 @@ namespace EMS.Impl.Helpers
         /// <returns>File path</returns>
         public string GetDictationEncryptedFilePath(string fileBlobRef)
         {
-            Trace.LogEnter("DictationFileNameHelper", "GetDictationBlockListFilePath", "fileBlobRef: {0}", new object[] { fileBlobRef });
+            Trace.LogEnter("DictationFileNameHelper", "GetDictationEncryptedFilePath", "fileBlobRef: {0}", new object[] { fileBlobRef });
 
             return CombineWithinFolder(this.GetDictationChunkFileDir(fileBlobRef), fileBlobRef + ".encrypted");
         }

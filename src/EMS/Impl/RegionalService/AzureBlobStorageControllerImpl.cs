@@ -108,7 +108,7 @@ namespace EMS.Impl.RegionalService
         [HttpGet]
         public HttpResponseMessage DownloadBlobChunk(string fileBlobRef, string accessSignature, string timeout)
         {
-            Trace.LogEnter("AzureBlobStorageControllerImpl", "GetEncryptedBlobSize", "fileBlobRef: {0}, timeout: {1}", fileBlobRef, timeout);
+            Trace.LogEnter("AzureBlobStorageControllerImpl", "DownloadBlobChunk", "fileBlobRef: {0}, timeout: {1}", fileBlobRef, timeout);
             if (!StringHelper.compare(accessSignature, fileBlobRef))
             {
                 return new HttpResponseMessage(HttpStatusCode.BadRequest);
