@@ -9,8 +9,7 @@ namespace EMS.Impl.Authentication
     {
         private IDomainAuthenticator GetDomainAuthenticator(LoginSettings loginSettings)
         {
-            var loginType = loginSettings.LoginType;
-            switch (loginType)
+            switch (loginSettings.LoginType)
             {
                 case LoginTypeEnum.LDAP:
                     return new LDAPUserAuthenticator(loginSettings.LoginServer, loginSettings.LoginConnectionString, loginSettings.LDAPParam, loginSettings.LDAPAuthenticationType);

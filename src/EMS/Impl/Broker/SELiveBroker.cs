@@ -37,7 +37,7 @@ namespace EMS.Impl.Broker
                 {
                     SEETelemetry.TrackEvent(SEETelemetryConstants.SEETelemetryEvent_UserLogin,
                         ("domain/user",
-                            (object)TelemetryHelper.GetDomainUserNameForTelemetry(GetDomainName(), cleanUserName)));
+                            TelemetryHelper.GetDomainUserNameForTelemetry(GetDomainName(), cleanUserName)));
                 }
                 catch (Exception ex)
                 {

@@ -228,11 +228,7 @@ namespace EMS.Impl.CacheManagement
             Trace.LogEnter(GetType().Name, nameof(AddOrUpdateDictationCacheItem), "dictationID: {0}, folderPath: {1}", dictationID, folderPath);
 
             var newCacheItem = CreateDictationCacheItem(dictationID, folderPath, dictProp);
-            Func<Guid, DictationCacheItem, DictationCacheItem> updateFunc = (id, existingCacheItem) =>
-            {
-                existingCacheItem = newCacheItem;
-                return existingCacheItem;
-            };
+            Func<Guid, DictationCacheItem, DictationCacheItem> updateFunc = (id, existingCacheItem) => newCacheItem;
 
             _cache.AddOrUpdate(key: folderPath,
             addValueFactory: fp =>

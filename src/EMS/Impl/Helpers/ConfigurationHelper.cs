@@ -317,7 +317,7 @@ namespace EMS.Impl.Helpers
             int iterationCount = 0;
             try
             {
-                Trace.Log("Checking if SEERoot is accessible: " + (seeRoot != null ? seeRoot.ToString() : null));
+                Trace.Log("Checking if SEERoot is accessible: " + seeRoot);
                 while (!exists)
                 {
                     iterationCount++;
@@ -336,17 +336,17 @@ namespace EMS.Impl.Helpers
 
             if (!exists)
             {
-                Trace.LogError(string.Format("Unable to access SEERoot on path: {0}, iterationCount: {1}!", (seeRoot != null ? seeRoot.ToString() : null), iterationCount));
+                Trace.LogError(string.Format("Unable to access SEERoot on path: {0}, iterationCount: {1}!", seeRoot, iterationCount));
                 // The timed-out log is only written after the stopwatch has stopped, so the
                 // running check is turned off here.
                 if (IsTimedOut(watch, folderExistsRetryDuration, false))
                 {
-                    Trace.LogError(string.Format("Exists check timed-out for SEERoot path: {0} , iterationCount: {1}!", (seeRoot != null ? seeRoot.ToString() : null), iterationCount));
+                    Trace.LogError(string.Format("Exists check timed-out for SEERoot path: {0} , iterationCount: {1}!", seeRoot, iterationCount));
                 }
             }
             else
             {
-                Trace.Log(string.Format("SEERoot is accessible: {0}, iterationCount: {1}!", (seeRoot != null ? seeRoot.ToString() : null), iterationCount));
+                Trace.Log(string.Format("SEERoot is accessible: {0}, iterationCount: {1}!", seeRoot, iterationCount));
             }
 
             return exists;
@@ -394,8 +394,7 @@ namespace EMS.Impl.Helpers
             Trace.LogEnter("ConfigurationHelper", "GetTempRootFolderPath", "tempRootFolderType: {0}", new object[] { tempRootFolderType});
 
             string subfolder;
-            var serviceType = _ServiceType;
-            switch (serviceType)
+            switch (_ServiceType)
             {
                 case ServiceType.MobileService:
                     subfolder = "SEE_EMS";

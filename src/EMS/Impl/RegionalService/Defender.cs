@@ -87,8 +87,7 @@ namespace EMS.Impl.RegionalService
         internal virtual string GetAuthenticationToken()
         {
             Trace.LogEnter("Defender", "GetAuthenticationToken");
-            string token = OperationContext.Current.IncomingMessageHeaders.GetHeader<string>(TokenHeader, string.Empty);
-            return token;
+            return OperationContext.Current.IncomingMessageHeaders.GetHeader<string>(TokenHeader, string.Empty);
         }
 
         internal virtual string[] GetUserAccount()
@@ -141,9 +140,7 @@ namespace EMS.Impl.RegionalService
             try
             {
                 byte[] bytes = Convert.FromBase64String(s64);
-                string identity = Encoding.UTF8.GetString(bytes);
-
-                return identity;
+                return Encoding.UTF8.GetString(bytes);
             }
             catch
             {
