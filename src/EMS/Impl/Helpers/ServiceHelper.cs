@@ -1,8 +1,12 @@
 using Zentevik.GALNENIA.SpeechExec.BackEnd.BackEndProxy;
 using Zentevik.GALNENIA.SpeechExec.Core;
+using Zentevik.GALNENIA.SpeechExec.Common.Utility;
 using Trace = Zentevik.GALNENIA.SpeechExec.Trace;
 using Zentevik.GALNENIA.SpeechExec.Common.SystemSettings.Enterprise;
 using SpeechExec.Analytics;
+using EMS.Impl.Authentication;
+using EMS.Impl.CacheManagement;
+using EMS.Impl.Controllers.BackEnd;
 using System;
 using System.Configuration;
 
@@ -21,16 +25,16 @@ namespace EMS.Impl.Helpers
             ConfigurationHelper configurationHelper = ConfigurationHelper.BuildWithDefaultTimeout(serviceType);
             // The helper is registered before the callback and the later steps, so any of them can
             // resolve it from ObjectFactory.
-            Zentevik.GALNENIA.SpeechExec.Core.ObjectFactory.RegisterInstance<ConfigurationHelper>(configurationHelper);
+            ObjectFactory.RegisterInstance<ConfigurationHelper>(configurationHelper);
             if (addAdditionalConfiguration != null)
                 addAdditionalConfiguration();
 
-            Zentevik.GALNENIA.SpeechExec.Core.ObjectFactory.RegisterInstance<Authentication.EMSLicenseInfoRetriever>(new Impl.Authentication.EMSLicenseInfoRetriever());
-            Zentevik.GALNENIA.SpeechExec.Core.ObjectFactory.RegisterInstance<Authentication.ClientSessionTracker>(new Impl.Authentication.ClientSessionTracker());
+            ObjectFactory.RegisterInstance<EMSLicenseInfoRetriever>(new EMSLicenseInfoRetriever());
+            ObjectFactory.RegisterInstance<ClientSessionTracker>(new ClientSessionTracker());
 
-            Zentevik.GALNENIA.SpeechExec.Common.Utility.BackgroundPurgeHelper.Initialize();
-            BackEndHelper.I.Initialize(configurationHelper.BackEndServerName, configurationHelper.BackEndServerPort, new EMS.Impl.Controllers.BackEnd.EMSTempRootHistoryPathStrategy());
-            CacheManagement.DictationCacheManager.I.StartAddDictationsToCache(true);
+            BackgroundPurgeHelper.Initialize();
+            BackEndHelper.I.Initialize(configurationHelper.BackEndServerName, configurationHelper.BackEndServerPort, new EMSTempRootHistoryPathStrategy());
+            DictationCacheManager.I.StartAddDictationsToCache(true);
 
             // This runs last, and failures inside it are only logged, so analytics can never stop
             // a service that has already started.
@@ -74,13 +78,13 @@ namespace EMS.Impl.Helpers
         public static void Stop(Action removeAdditionalConfiguration = null)
         {
             Trace.LogEnter("ServiceHelper", "Stop");
-            Zentevik.GALNENIA.SpeechExec.Core.ObjectFactory.UnregisterInstance(typeof(ConfigurationHelper));
+            ObjectFactory.UnregisterInstance(typeof(ConfigurationHelper));
             if (removeAdditionalConfiguration != null)
                 removeAdditionalConfiguration();
 
-            Zentevik.GALNENIA.SpeechExec.Core.ObjectFactory.UnregisterInstance(typeof(Authentication.EMSLicenseInfoRetriever));
-            Zentevik.GALNENIA.SpeechExec.Core.ObjectFactory.UnregisterInstance(typeof(Authentication.ClientSessionTracker));
-            Zentevik.GALNENIA.SpeechExec.Common.Utility.BackgroundPurgeHelper.Deinitialize();
+            ObjectFactory.UnregisterInstance(typeof(EMSLicenseInfoRetriever));
+            ObjectFactory.UnregisterInstance(typeof(ClientSessionTracker));
+            BackgroundPurgeHelper.Deinitialize();
 
             BackEndHelper.I.DeInitialize();
 
