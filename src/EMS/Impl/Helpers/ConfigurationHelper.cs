@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Newtonsoft.Json;
 using SpExec.Enterprise.ADSync.Common;
+using EMS.Impl.Data;
 
 namespace EMS.Impl.Helpers
 {
@@ -197,12 +198,12 @@ namespace EMS.Impl.Helpers
             try
             {
                 if (!int.TryParse(ConfigurationManager.AppSettings["CommunicationTimeoutInMilliseconds"], out _CommunicationTimeoutInMilliseconds))
-                    _CommunicationTimeoutInMilliseconds = 5000;
+                    _CommunicationTimeoutInMilliseconds = TaskTimeoutProvider.DEFAULT_TASK_TIMEOUT_IN_MILISECONDS;
             }
             catch (Exception ex)
             {
                 Trace.LogError("Unknown error occured while reading settings from WebConfig!", ex);
-                _CommunicationTimeoutInMilliseconds = 5000;
+                _CommunicationTimeoutInMilliseconds = TaskTimeoutProvider.DEFAULT_TASK_TIMEOUT_IN_MILISECONDS;
                 throw;
             }
             // A missing value, one that is not a number, or one below 100 ms, including negatives,
@@ -210,7 +211,7 @@ namespace EMS.Impl.Helpers
             if (_CommunicationTimeoutInMilliseconds < 100)
             {
                 Trace.LogError("Unable to read 'CommunicationTimeoutInMiliseconds' from the WebConfig, using default values for communication timeout");
-                _CommunicationTimeoutInMilliseconds = 5000;
+                _CommunicationTimeoutInMilliseconds = TaskTimeoutProvider.DEFAULT_TASK_TIMEOUT_IN_MILISECONDS;
             }
 
             //temp root folder
